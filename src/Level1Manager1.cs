@@ -9,7 +9,7 @@ public class Level1Manager1 : MonoBehaviour
 	public static
 	int m_CurrentSelectedLevel1 = 0;
 
-	public Level11[] m_Level1s;
+	public Level[] m_Level1s;
 	public GameObject[] Level1Panels;
 	public static
 	int m_CurrentPanel;
@@ -144,7 +144,7 @@ public class Level1Manager1 : MonoBehaviour
 
 		Player.transform.position = m_Level1s [m_CurrentSelectedLevel1].Player_Postion.position;
 		Player.SetActive (true);
-		m_Level1s [m_CurrentSelectedLevel1].Level1_Object.SetActive (true);
+		m_Level1s [m_CurrentSelectedLevel1].Level_Object.SetActive (true);
 	}
 
 	/// <summary>
