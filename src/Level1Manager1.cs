@@ -52,6 +52,8 @@ public class Level1Manager1 : MonoBehaviour
 
 	void Start ()
 	{
+		// A reload after a pause or a death comes with the time scale left at 0.
+		Time.timeScale = 1;
 		// A destroyed instance compares equal to null in Unity, so a reloaded scene replaces the
 		// stale reference.
 		if (m_instance == null) {

@@ -68,6 +68,8 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     void Start()
     {
+        // A reload after a pause or a death comes with the time scale left at 0.
+        Time.timeScale = 1;
         if (m_instance == null)
         {
             m_instance = this;
