@@ -232,7 +232,7 @@ public class WorldTests : GameTest
     {
         Mission(4, 0);
         Run("move Enemy 300 0 0");
-        Assert.Contains("EnemyBody", log.ToString());
+        Assert.Matches("(?m)^EnemyBody\r?$", log.ToString());
         Assert.Null(Obj("Enemy"));
         Assert.Null(Obj("EnemyBody"));
     }
@@ -242,7 +242,7 @@ public class WorldTests : GameTest
     {
         Mission(4, 0);
         Run("move Player 300 0 0");
-        Assert.Contains("Player", log.ToString().Split("> move")[^1]);
+        Assert.Matches("(?m)^Player\r?$", log.ToString());
         Assert.NotNull(Obj("Player"));
     }
 
