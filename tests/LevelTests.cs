@@ -6,6 +6,8 @@ using Xunit;
 // Scene 2 runs LevelManager, scene 4 Level1Manager1.
 public class LevelTests : GameTest
 {
+    static int Failures(int scene) => scene == 2 ? LevelManager.counting : Level1Manager1.counting;
+
     [Theory]
     [InlineData(2)]
     [InlineData(4)]
@@ -132,9 +134,9 @@ public class LevelTests : GameTest
         Run(For(scene, "LevelCompletedFun"));
         Assert.Equal(0, Saved("counting_complete"));
         Run(For(scene, "LevelFailedFun"), For(scene, "LevelFailedFun"));
-        Assert.Equal(2, scene == 2 ? LevelManager.counting : Level1Manager1.counting);
+        Assert.Equal(2, Failures(scene));
         Run(For(scene, "LevelFailedFun"));
-        Assert.Equal(0, scene == 2 ? LevelManager.counting : Level1Manager1.counting);
+        Assert.Equal(0, Failures(scene));
     }
 
     [Theory]
@@ -150,7 +152,7 @@ public class LevelTests : GameTest
         Run(For(scene, "LevelFailedFun"));
         Assert.True(Active("Player") && !Active("RevivePanel"));
         Assert.True(Active("Panel1") && Active("Panel4") && !Active("Panel5") && !Active("Panel6"));
-        Assert.Equal(1, scene == 2 ? LevelManager.counting : Level1Manager1.counting);
+        Assert.Equal(1, Failures(scene));
     }
 
     [Theory]
