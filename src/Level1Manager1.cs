@@ -291,8 +291,9 @@ public class Level1Manager1 : MonoBehaviour
 			AdsManager.instance.destroy_banner2 ();
 
 		}
-		// The same scene is reloaded, and Start picks the new level from this saved index.
-		PlayerPrefs.SetInt ("SelectedLevel1", PlayerPrefs.GetInt ("SelectedLevel1") + 1);
+		// The same scene is reloaded, and Start picks the new level from this saved index; the last
+		// level is followed by the first.
+		PlayerPrefs.SetInt ("SelectedLevel1", (PlayerPrefs.GetInt ("SelectedLevel1") + 1) % m_Level1s.Length);
 		SceneManager.LoadScene (SceneManager.GetActiveScene ().buildIndex);
 	}
 

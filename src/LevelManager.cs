@@ -317,8 +317,8 @@ public class LevelManager : MonoBehaviour
             AdsManager.instance.destroy_banner2();
         }
         // Start reads SelectedLevel on reload, so incrementing it and reloading the same scene
-        // moves to the next mission.
-        PlayerPrefs.SetInt("SelectedLevel", PlayerPrefs.GetInt("SelectedLevel") + 1);
+        // moves to the next mission, and from the last mission back to the first.
+        PlayerPrefs.SetInt("SelectedLevel", (PlayerPrefs.GetInt("SelectedLevel") + 1) % m_levels.Length);
         int scene = SceneManager.GetActiveScene().buildIndex;
         SceneManager.LoadScene(scene, LoadSceneMode.Single);
     }

@@ -121,6 +121,9 @@ public class LevelTests : GameTest
         PlayerPrefs.SetInt(For(scene, "SelectedLevel"), 5);
         Run(For(scene, "LevelCompletedFun"));
         Assert.Equal(6, Saved(For(scene, "LevelUnlocked")));
+        PlayerPrefs.SetInt(For(scene, "SelectedLevel"), 19);
+        Run("NextBtnFun", "wait 0.1");
+        Assert.True(Active("Level0"));
     }
 
     [Theory]
