@@ -130,7 +130,7 @@ public class LevelManager : MonoBehaviour
         if (bulletTxt)
         {
             // Shows the current weapon's loaded bullets over reserve ammo, for example "12/60".
-            bulletTxt.text = "" + WeaponSystemControll.instance.WeaponScript.CurrentWeaponBehaviorComponent.bulletsLeft + "" + '/' + WeaponSystemControll.instance.WeaponScript.CurrentWeaponBehaviorComponent.ammo;
+            bulletTxt.text = "" + WeaponSystemControll.instance.WeaponScript.CurrentWeaponBehaviorComponent.bulletsLeft + "/" + WeaponSystemControll.instance.WeaponScript.CurrentWeaponBehaviorComponent.ammo;
         }
 
 
@@ -143,17 +143,17 @@ public class LevelManager : MonoBehaviour
         }
         // This needs the objective flag and an enemy count of exactly zero. The once flag
         // schedules the completion screen a single time, 3 s later.
-        if (m_levels[m_CurrentSelectedLevel].Objective_Completed == true
+        if (m_levels[m_CurrentSelectedLevel].Objective_Completed
             && m_levels[m_CurrentSelectedLevel].No_of_Enemies == 0
-            && once == false)
+            && !once)
         {
             once = true;
             Invoke("LevelCompletedFun", 3.0f);
             
         }
 
-        Killed.text = enemykilled.ToString() + "";
-        Killed2.text = enemykilled.ToString() + "";
+        Killed.text = enemykilled.ToString();
+        Killed2.text = enemykilled.ToString();
     }
     public void LoadSpecificLevel(int level)
     {
