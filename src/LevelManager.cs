@@ -78,7 +78,7 @@ public class LevelManager : MonoBehaviour
         {
             AdsManager.instance.RequestBanner();
         }
-        ChartboostSDK.Chartboost.cacheInterstitial(CBLocation.Pause);
+        Chartboost.cacheInterstitial(CBLocation.Pause);
         // The static index must be set before LoadSpecificLevel, because that method positions the
         // player and enables the level by m_CurrentSelectedLevel.
         m_CurrentSelectedLevel = PlayerPrefs.GetInt("SelectedLevel");
@@ -190,8 +190,8 @@ public class LevelManager : MonoBehaviour
             LevelPanels[5].SetActive(false);
             LevelPanels[6].SetActive(false);
             // Shows the cached interstitial and then caches the next one for a later pause.
-            ChartboostSDK.Chartboost.showInterstitial(CBLocation.Pause);
-            ChartboostSDK.Chartboost.cacheInterstitial(CBLocation.Pause);
+            Chartboost.showInterstitial(CBLocation.Pause);
+            Chartboost.cacheInterstitial(CBLocation.Pause);
 
             if (AdsManager.instance)
             {
