@@ -319,15 +319,13 @@ public class LevelManager : MonoBehaviour
         // Start reads SelectedLevel on reload, so incrementing it and reloading the same scene
         // moves to the next mission, and from the last mission back to the first.
         PlayerPrefs.SetInt("SelectedLevel", (PlayerPrefs.GetInt("SelectedLevel") + 1) % m_levels.Length);
-        int scene = SceneManager.GetActiveScene().buildIndex;
-        SceneManager.LoadScene(scene, LoadSceneMode.Single);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex, LoadSceneMode.Single);
     }
     public void ReloadBtnFun()
     {
 
-        int scene = SceneManager.GetActiveScene().buildIndex;
         // LoadScene finishes on the next frame, so the banner calls below still run.
-        SceneManager.LoadScene(scene, LoadSceneMode.Single);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex, LoadSceneMode.Single);
         if (AdsManager.instance)
         {
             AdsManager.instance.destroy_banner();
