@@ -6,13 +6,11 @@ using ChartboostSDK;
 public class Level1Manager1 : MonoBehaviour
 {
 
-	public static
-	int m_CurrentSelectedLevel1 = 0;
+	public static int m_CurrentSelectedLevel1 = 0;
 
 	public Level[] m_Level1s;
 	public GameObject[] Level1Panels;
-	public static
-	int m_CurrentPanel;
+	public static int m_CurrentPanel;
 
 	public GameObject Player;
 	bool Paused;
@@ -37,8 +35,7 @@ public class Level1Manager1 : MonoBehaviour
 	public GameObject RateUsPanel;
 	public Text MissionText;
 	public string[] Missions;
-	public static
-	int counting = 0;
+	public static int counting = 0;
 	private bool changed = false;
 	private bool changed2 = false;
 	public GameObject RevivePanel;
